@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class GUILogo : MonoBehaviour {
+	public Texture2D aTexture;
+	void OnGUI ()
+	{
+		if(!aTexture)
+		{
+			Debug.LogError("Assign a Texture in the inspector.");
+			return;
+		}
+		// Drawn 120 px from the right and 80 px from the bottom, so the 100 px box runs 20 px
+		// below the screen edge.
+		GUI.DrawTexture(new Rect(Screen.width-120, Screen.height-80, 100, 100), aTexture, ScaleMode.ScaleToFit, true, 0f);
+	}
+}

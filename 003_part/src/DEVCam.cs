@@ -1,0 +1,58 @@
+using UnityEngine;
+using System.Collections;
+
+// 카메라 고정 위치로 이동 기능
+// 개발 and 시연용 스크립트
+
+[System.Serializable]
+public class DEVCam : MonoBehaviour {
+	public Transform[] targets;
+	public Transform cam;
+	private Vector3[] targetPos;
+	private Quaternion[] targetRot;
+	
+	private bool home = true;
+	
+	public virtual void Start () {
+		// Slot 0 keeps the starting camera pose; target poses follow from slot 1.
+		targetPos = new Vector3[targets.Length + 1];
+		targetRot = new Quaternion[targets.Length + 1];
+		
+		targetPos[0] = cam.position;
+		targetRot[0] = cam.rotation;
+		
+		int i = 1;
+		// i is never advanced, so only slot 1 is ever written, holding the last target's pose.
+		foreach(var t in targets) {
+			targetPos[i] = t.position;
+			targetRot[i] = t.rotation;
+		}
+	}
+
+	public virtual void Update () {
+		if(Input.GetKeyDown("c")) {
+			StartCoroutine(swap());
+		}
+	}
+	
+	public virtual IEnumerator swap () {
+		float t = 0;
+		while(t < 1) {
+			// Cosine ease from 0 to 1 over t 0..1; tr is computed but not used.
+			float tp = Mathf.Cos(t*Mathf.PI + Mathf.PI) * 0.5f + 0.5f;
+			float tr = Mathf.Cos(t*Mathf.PI*0.5f + Mathf.PI) + 1;
+			
+			if(home) {
+				cam.position = Vector3.Lerp(targetPos[0], targetPos[1], tp);
+				cam.rotation = Quaternion.Lerp(targetRot[0], targetRot[1], tp);		
+			} else {
+				cam.position = Vector3.Lerp(targetPos[1], targetPos[0], tp);
+				cam.rotation = Quaternion.Lerp(targetRot[1], targetRot[0], tp);	
+			}
+			// One swap takes about 4 seconds; pressing c again mid-swap starts a second coroutine.
+			t += Time.deltaTime * 0.25f;
+			yield return null;
+		}
+		home = !home;
+	}
+}

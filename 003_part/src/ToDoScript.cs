@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour with no fields or methods.
+/// </summary>
+[System.Serializable]
+public class ToDoScript : MonoBehaviour {
+
+}
