@@ -46,7 +46,7 @@ static class Game
 			WaitFor(() => { if (eachFrame != null) eachFrame(); return GameManager.textCounter == i + 1 && zoom.done(); });
 			Press(IntroKeys[i]);
 		}
-		WaitFor(() => GameManager.Stage == 3, 1);
+		WaitFor(() => { if (eachFrame != null) eachFrame(); return GameManager.Stage == 3; }, 1);
 	}
 
 	public static string Sprite(string name)
