@@ -1,0 +1,84 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TownTests
+{
+	static void PatientTown()
+	{
+		foreach (Citizen c in Object.FindObjectsOfType(typeof(Citizen))) c.satisfactionLimit = 2;
+	}
+
+	[Fact]
+	public void FourProtestersForSevenSecondsEndTheGame()
+	{
+		Game.Build();
+		Game.StartGame();
+		Game.Press("s");
+		Game.WaitFor(() => Citizen.NoOfProtest == 4, 20);
+		float all = Time.time;
+		Game.WaitFor(() => GameManager.Stage == 5, 8);
+		Assert.InRange(Time.time - all, 6.9f, 7.1f);
+		Assert.Equal("Protest", GameManager.EndReason);
+		Game.Run(0.1f);
+		Assert.Equal("lang0_13", Game.Sprite("Mayor"));
+		Assert.Equal(0, Citizen.NoOfProtest);
+		Game.Press("space");
+		Assert.Equal(7, GameManager.Stage);
+		Assert.Equal(0, Engine.ExceptionCount);
+	}
+
+	[Fact]
+	public void CitizensGoToWorkByDayAndHomeAtNightWhileTheClockTicks()
+	{
+		Game.Build();
+		Game.StartGame();
+		PatientTown();
+		var citizen = Game.Find<Citizen>();
+		var clock = GameObject.Find("Clock").GetComponent<GUITexture>();
+		var sun = Game.Manager.lights[0];
+		Color day = sun.color;
+		Game.WaitFor(() => citizen.transform.position == citizen.arbejde.position, 8);
+		Assert.Equal("clock1", clock.texture.name);
+		Assert.True(Game.Manager.sky.position.y > -12);
+		Game.WaitFor(() => citizen.transform.position == citizen.hjem.position, 15);
+		Assert.True(GameManager.gameTime > 0.55f);
+		Game.WaitFor(() => clock.texture.name == "clock2", 5);
+		Game.Run(2);
+		Assert.NotEqual(day.b, sun.color.b);
+		Assert.True(Game.Manager.sky.position.y < -18);
+		Game.WaitFor(() => citizen.transform.position == citizen.arbejde.position, 20);
+		Assert.Equal("clock3", clock.texture.name);
+		Assert.Equal(0, Engine.ExceptionCount);
+	}
+
+	[Fact]
+	public void ALevelEndsWithTheCo2BonusAndSpaceStartsTheNextCurve()
+	{
+		Game.Build();
+		Game.StartGame();
+		PatientTown();
+		float peak1 = 0;
+		Game.WaitFor(() => { if (GameManager.gameTime < 0.75f) peak1 = Mathf.Max(peak1, GameManager.consumption); return GameManager.Stage == 4; }, 61);
+		int before = Game.Manager.Score;
+		Assert.Equal(before.ToString("00000") + "0", Game.Manager.scoreText.text);
+		Game.WaitFor(() => GameManager.addButton, 8);
+		Engine.Step();
+		Assert.Equal(0, GameManager.CO2);
+		Assert.InRange(Game.Manager.Score - before, 75 * 15, 90 * 15);
+		Assert.True(GameObject.Find("AddButton").GetComponent<GUITexture>().enabled);
+		Assert.Equal("lang0_10", Game.Sprite("Dong"));
+		Game.Press("space");
+		Assert.Equal(3, GameManager.Stage);
+		Assert.Equal(2, GameManager.Level);
+		Assert.Equal(1, GameManager.CO2);
+		Game.Run(0.1f);
+		Assert.Equal("level1", GameObject.Find("StartSign").GetComponent<Renderer>().material.mainTexture.name);
+		PatientTown();
+		float peak2 = 0;
+		Game.WaitFor(() => { peak2 = Mathf.Max(peak2, GameManager.consumption); return GameManager.gameTime >= 0.75f; }, 16);
+		Assert.InRange(peak1, 0.59f, 0.61f);
+		Assert.InRange(peak2, 0.75f, 0.77f);
+		Assert.Equal(0, Engine.ExceptionCount);
+	}
+}
