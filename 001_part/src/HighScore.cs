@@ -36,8 +36,9 @@ public class HighScore : MonoBehaviour {
 
 	public static void ResetHighScore() {
 		DebugMsg.Display("Highscore reset:\n\""+instance.scrnames[instance.activeHighScoreIndex]+"\"");
-		// Only the stored key is deleted; the table in memory stays until the next load.
+		// The stored key is deleted and the table reloaded, so the emptied table shows at once.
 		PlayerPrefs.DeleteKey(instance.scrnames[instance.activeHighScoreIndex]);
+		instance.load_from_playerprefs();
 	}
 
 	public static void CycleHighscores() {

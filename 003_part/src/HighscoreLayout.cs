@@ -142,9 +142,9 @@ public class HighscoreLayout : MonoBehaviour {
 					}
 					
 					pair.text = word;
-					// All texts share fontMat, so setting material.color here may recolour more
-					// than this one row; the last row written decides the colour.
-					pair.material.color = (plc==_place+1?Color.red:Color.black);		// Whenever it's the new score, mark it with red
+					// Each text has its own colour (the material is shared), so only the new score's
+					// row turns red.
+					pair.color = (plc==_place+1?Color.red:Color.black);		// Whenever it's the new score, mark it with red
 				}
 			}
 		}
