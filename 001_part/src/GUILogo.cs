@@ -9,8 +9,8 @@ public class GUILogo : MonoBehaviour {
 			Debug.LogError("Assign a Texture in the inspector.");
 			return;
 		}
-		// Drawn 120 px from the right and 80 px from the bottom, so the 100 px box runs 20 px
-		// below the screen edge.
-		GUI.DrawTexture(new Rect(Screen.width-120, Screen.height-80, 100, 100), aTexture, ScaleMode.ScaleToFit, true, 0f);
+		// Drawn 120 px from the right and from the bottom, so the 100 px box keeps a 20 px
+		// margin on both sides.
+		GUI.DrawTexture(new Rect(Screen.width-120, Screen.height-120, 100, 100), aTexture, ScaleMode.ScaleToFit, true, 0f);
 	}
 }

@@ -62,8 +62,9 @@ public class Support : MonoBehaviour {
 					p0=_p[mainLoopIndex-1];
 				}
 				if(mainLoopIndex==_p.Length-2) {
-					// This evaluates to _p[mainLoopIndex].
-					p1 = _p[mainLoopIndex+1]+(_p[mainLoopIndex]-_p[mainLoopIndex+1]);
+					// A virtual point is made by reflecting _p[mainLoopIndex] through the last point,
+					// so the last segment has a next point.
+					p1 = _p[mainLoopIndex+1]+(_p[mainLoopIndex+1]-_p[mainLoopIndex]);
 				} else {
 					p1=_p[mainLoopIndex+2];
 				}
@@ -112,7 +113,7 @@ public class Support : MonoBehaviour {
 					p0=_p[mainLoopIndex-1];
 				}
 				if(mainLoopIndex==_p.Length-2) {
-					p1 = _p[mainLoopIndex+1]+(_p[mainLoopIndex]-_p[mainLoopIndex+1]);
+					p1 = _p[mainLoopIndex+1]+(_p[mainLoopIndex+1]-_p[mainLoopIndex]);
 				} else {
 					p1=_p[mainLoopIndex+2];
 				}

@@ -22,10 +22,11 @@ public class DEVCam : MonoBehaviour {
 		targetRot[0] = cam.rotation;
 		
 		int i = 1;
-		// i is never advanced, so only slot 1 is ever written, holding the last target's pose.
+		// Each target's pose goes into its own slot, from slot 1 on.
 		foreach(var t in targets) {
 			targetPos[i] = t.position;
 			targetRot[i] = t.rotation;
+			i++;
 		}
 	}
 
