@@ -84,6 +84,7 @@ public static class Program
 			s.AppendLine("  Image " + i.name + " " + (i.sprite != null ? i.sprite.name : "-"));
 		foreach (GUI.Drawing d in GUI.Drawn) s.AppendLine("  OnGUI " + d);
 		s.AppendLine("  sounds: " + string.Join(", ", Visible<AudioSource>().Where(a => a.isPlaying).Select(a => a.name + " " + a.clip.name)));
+		if (Camera.main != null) s.AppendLine("  camera at " + Camera.main.transform.position);
 		s.AppendLine("  biomass at: " + string.Join(" ", GameObject.FindGameObjectsWithTag("BioMass").Select(b => b.transform.position)));
 		s.Append(string.Format(CultureInfo.InvariantCulture,
 			"  Stage={0} Level={1} energy={2:0.000} consumption={3:0.000} CO2={4:0.000} ECoal={5:0.000} EWind={6:0.000} EBio={7:0.000} windStrength={8} gear={9} NoOfProtest={10} EndReason={11}",

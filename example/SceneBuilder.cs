@@ -47,7 +47,7 @@ public static class SceneBuilder
 	{
 		Engine.Clear();
 		GameManager.Stage = -1;
-		UnityEngine.Random.InitState(1);
+		UnityEngine.Random.InitState(13);
 	}
 
 	/// <summary>The one-object scene of 002_part.</summary>
