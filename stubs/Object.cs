@@ -56,11 +56,13 @@ namespace UnityEngine
 		}
 
 		// The engine copies a behaviour's serialized fields (public, not [NonSerialized]) and its own
-		// components' state; references into the cloned tree point at the clones.
+		// components' state, but not a behaviour's life-cycle flags; references into the cloned tree
+		// point at the clones.
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
 			if (from is Transform) return;
 			for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType) {
+				if (t == typeof(MonoBehaviour)) continue;
 				bool engineType = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (!engineType && (!f.IsPublic || (f.Attributes & FieldAttributes.NotSerialized) != 0)) continue;

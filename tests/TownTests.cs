@@ -81,4 +81,28 @@ public class TownTests
 		Assert.InRange(peak2, 0.75f, 0.77f);
 		Assert.Equal(0, Engine.ExceptionCount);
 	}
+
+	static Vector3 Ground(Vector3 p) { return new Vector3(p.x, 0, p.z); }
+
+	// In the intro nothing updates supply and demand, so the test sets them.
+	[Fact]
+	public void DongmanWalksOutAboveHalfOversupplyAndHomeBelowPointFour()
+	{
+		Game.Build();
+		Game.WaitFor(() => GameManager.Stage == 1, 1);
+		Game.Press("space");
+		var dong = Game.Find<Dongman>();
+		GameManager.consumption = 0.2f;
+		GameManager.energy = 0.69f;
+		Game.Run(1);
+		Assert.Equal(dong.hjem.position, dong.transform.position);
+		GameManager.energy = 0.75f;
+		Game.WaitFor(() => Ground(dong.transform.position) == Ground(dong.rallyPoint.position), 9);
+		Assert.True(dong.icon.GetComponent<Renderer>().enabled);
+		GameManager.energy = 0.65f;
+		Game.Run(1);
+		Assert.Equal(Ground(dong.rallyPoint.position), Ground(dong.transform.position));
+		GameManager.energy = 0.55f;
+		Game.WaitFor(() => Ground(dong.transform.position) == Ground(dong.hjem.position), 9);
+	}
 }
