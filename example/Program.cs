@@ -35,13 +35,13 @@ public static class Program
 	public static void Run(IEnumerable<string> script)
 	{
 		var lines = script.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#"))
-			.Select(l => l.Split(new[] { ' ' }, 3)).OrderBy(p => Seconds(p[0])).ToList();
-		float end = lines.Count > 0 ? Seconds(lines[lines.Count - 1][0]) + 1 : 1;
+			.Select(l => l.Split(new[] { ' ' }, 3)).OrderBy(p => Number(p[0])).ToList();
+		float end = lines.Count > 0 ? Number(lines[lines.Count - 1][0]) + 1 : 1;
 		int next = 0;
 		bool quit = false;
 		while (!quit && !Engine.QuitRequested && Time.time < end) {
-			var shows = new List<string[]>();
-			for (; next < lines.Count && Seconds(lines[next][0]) <= Time.time + 1e-4f; next++) {
+			bool show = false;
+			for (; next < lines.Count && Number(lines[next][0]) <= Time.time + 1e-4f; next++) {
 				string[] l = lines[next];
 				string arg = l.Length > 2 ? l[2] : "";
 				switch (l[1]) {
@@ -49,20 +49,20 @@ public static class Program
 					case "down": Engine.KeyDown(arg); break;
 					case "up": Engine.KeyUp(arg); break;
 					case "type": Engine.Type(arg); break;
-					case "click": Engine.Click(Seconds(arg.Split(' ')[0]), Seconds(arg.Split(' ')[1])); break;
-					case "show": shows.Add(l); break;
+					case "click": Engine.Click(Number(arg.Split(' ')[0]), Number(arg.Split(' ')[1])); break;
+					case "show": show = true; break;
 					case "quit": quit = true; break;
 					default: throw new FormatException("unknown command: " + string.Join(" ", l));
 				}
 			}
 			if (quit) break;
 			Engine.Step();
-			if (shows.Count > 0) Console.WriteLine(Screen());
+			if (show) Console.WriteLine(Screen());
 		}
 		Engine.Quit();
 	}
 
-	static float Seconds(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 	static IEnumerable<T> Visible<T>() where T : Behaviour
 	{
@@ -85,6 +85,8 @@ public static class Program
 		foreach (GUI.Drawing d in GUI.Drawn) s.AppendLine("  OnGUI " + d);
 		s.AppendLine("  sounds: " + string.Join(", ", Visible<AudioSource>().Where(a => a.isPlaying).Select(a => a.name + " " + a.clip.name)));
 		if (Camera.main != null) s.AppendLine("  camera at " + Camera.main.transform.position);
+		var town = UnityEngine.Object.FindObjectOfType(typeof(CombineMeshes)) as CombineMeshes;
+		if (town != null) s.AppendLine("  combined town mesh: " + town.GetComponent<MeshFilter>().mesh.vertices.Length + " vertices");
 		s.AppendLine("  biomass at: " + string.Join(" ", GameObject.FindGameObjectsWithTag("BioMass").Select(b => b.transform.position)));
 		s.Append(string.Format(CultureInfo.InvariantCulture,
 			"  Stage={0} Level={1} energy={2:0.000} consumption={3:0.000} CO2={4:0.000} ECoal={5:0.000} EWind={6:0.000} EBio={7:0.000} windStrength={8} gear={9} NoOfProtest={10} EndReason={11}",

@@ -31,6 +31,7 @@ public class TownTests
 	[Fact]
 	public void CitizensGoToWorkByDayAndHomeAtNightWhileTheClockTicks()
 	{
+		GameManager.atHome = true; // as at the program's start: a game over by day leaves it false
 		Game.Build();
 		Game.StartGame();
 		PatientTown();
@@ -53,7 +54,7 @@ public class TownTests
 	}
 
 	[Fact]
-	public void ALevelEndsWithTheCo2BonusAndSpaceStartsTheNextCurve()
+	public void EachLevelEndsWithTheCo2BonusAndSpaceStartsTheNextCurveThenTheHighscore()
 	{
 		Game.Build();
 		Game.StartGame();
@@ -79,6 +80,15 @@ public class TownTests
 		Game.WaitFor(() => { peak2 = Mathf.Max(peak2, GameManager.consumption); return GameManager.gameTime >= 0.75f; }, 16);
 		Assert.InRange(peak1, 0.59f, 0.61f);
 		Assert.InRange(peak2, 0.75f, 0.77f);
+		for (int level = 2; level <= 3; level++) {
+			PatientTown();
+			Game.WaitFor(() => GameManager.Stage == 4, 60);
+			Game.WaitFor(() => GameManager.addButton, 8);
+			Engine.Step();
+			Assert.Equal("lang0_" + (level + 9), Game.Sprite("Dong"));
+			Game.Press("space");
+		}
+		Assert.Equal(7, GameManager.Stage);
 		Assert.Equal(0, Engine.ExceptionCount);
 	}
 
