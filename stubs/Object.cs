@@ -79,10 +79,16 @@ namespace UnityEngine
 		// Components on active scene objects, as an array of the asked element type.
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			var found = Engine.ActiveObjects().SelectMany(g => g.components).Where(type.IsInstanceOfType).ToList();
+			return (Object[])TypedArray(type, Engine.ActiveObjects().SelectMany(g => g.components).Where(type.IsInstanceOfType));
+		}
+
+		// An array whose element type is the asked one, so that callers may cast it (as Citizen[]).
+		internal static System.Array TypedArray(Type type, IEnumerable<Component> items)
+		{
+			var found = items.ToList();
 			var array = System.Array.CreateInstance(type, found.Count);
 			for (int i = 0; i < found.Count; i++) array.SetValue(found[i], i);
-			return (Object[])array;
+			return array;
 		}
 	}
 
@@ -136,18 +142,12 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : class { return components.OfType<T>().FirstOrDefault(); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 
-		// Calls the method on every component that has it; one that returns IEnumerator runs as a coroutine.
+		// Calls the method on every component that has it, as the player loop calls a message.
 		public void SendMessage(string methodName)
 		{
-			bool received = false;
-			foreach (Component c in components.ToList()) {
-				MethodInfo m = Engine.FindMethod(c.GetType(), methodName);
-				if (m == null) continue;
-				received = true;
-				object result = m.Invoke(c, null);
-				if (result is IEnumerator && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine((IEnumerator)result);
-			}
-			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			var receivers = components.Where(c => Engine.FindMethod(c.GetType(), methodName) != null).ToList();
+			foreach (Component c in receivers) Engine.Call(c, methodName);
+			if (receivers.Count == 0) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		// A name with '/' is a path from a root object; a plain name matches any active object.
@@ -180,13 +180,7 @@ namespace UnityEngine
 		public Component GetComponent(string type) { return gameObject.components.FirstOrDefault(c => Engine.IsNamed(c.GetType(), type)); }
 
 		public T GetComponentInChildren<T>() where T : class { return InChildren(typeof(T)).OfType<T>().FirstOrDefault(); }
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			var found = InChildren(type).ToList();
-			var array = System.Array.CreateInstance(type, found.Count);
-			for (int i = 0; i < found.Count; i++) array.SetValue(found[i], i);
-			return (Component[])array;
-		}
+		public Component[] GetComponentsInChildren(Type type) { return (Component[])TypedArray(type, InChildren(type)); }
 
 		// This object and its active descendants, depth first.
 		IEnumerable<Component> InChildren(Type type)

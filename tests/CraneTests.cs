@@ -12,7 +12,7 @@ public class CraneTests
 	{
 		Game.Build();
 		Game.StartGame();
-		foreach (Citizen c in Object.FindObjectsOfType(typeof(Citizen))) c.satisfactionLimit = 2;
+		Game.PatientTown();
 		claw = GameObject.Find("Claw").transform;
 		plant = Game.Find<BioEnergy>();
 	}

@@ -21,6 +21,12 @@ static class Game
 		SceneBuilder.BuildGame();
 	}
 
+	/// <summary>No protest: the jobs under test are not the town's supply.</summary>
+	public static void PatientTown()
+	{
+		foreach (Citizen c in UnityEngine.Object.FindObjectsOfType(typeof(Citizen))) c.satisfactionLimit = 2;
+	}
+
 	public static void Run(float seconds) { Engine.Run(seconds); }
 	public static void Press(string key) { Engine.Press(key); Engine.Step(); }
 

@@ -4,11 +4,6 @@ using Xunit;
 
 public class TownTests
 {
-	static void PatientTown()
-	{
-		foreach (Citizen c in Object.FindObjectsOfType(typeof(Citizen))) c.satisfactionLimit = 2;
-	}
-
 	[Fact]
 	public void FourProtestersForSevenSecondsEndTheGame()
 	{
@@ -34,7 +29,7 @@ public class TownTests
 		GameManager.atHome = true; // as at the program's start: a game over by day leaves it false
 		Game.Build();
 		Game.StartGame();
-		PatientTown();
+		Game.PatientTown();
 		var citizen = Game.Find<Citizen>();
 		var clock = GameObject.Find("Clock").GetComponent<GUITexture>();
 		var sun = Game.Manager.lights[0];
@@ -58,7 +53,7 @@ public class TownTests
 	{
 		Game.Build();
 		Game.StartGame();
-		PatientTown();
+		Game.PatientTown();
 		float peak1 = 0;
 		Game.WaitFor(() => { if (GameManager.gameTime < 0.75f) peak1 = Mathf.Max(peak1, GameManager.consumption); return GameManager.Stage == 4; }, 61);
 		int before = Game.Manager.Score;
@@ -75,13 +70,13 @@ public class TownTests
 		Assert.Equal(1, GameManager.CO2);
 		Game.Run(0.1f);
 		Assert.Equal("level1", GameObject.Find("StartSign").GetComponent<Renderer>().material.mainTexture.name);
-		PatientTown();
+		Game.PatientTown();
 		float peak2 = 0;
 		Game.WaitFor(() => { peak2 = Mathf.Max(peak2, GameManager.consumption); return GameManager.gameTime >= 0.75f; }, 16);
 		Assert.InRange(peak1, 0.59f, 0.61f);
 		Assert.InRange(peak2, 0.75f, 0.77f);
 		for (int level = 2; level <= 3; level++) {
-			PatientTown();
+			Game.PatientTown();
 			Game.WaitFor(() => GameManager.Stage == 4, 60);
 			Game.WaitFor(() => GameManager.addButton, 8);
 			Engine.Step();
