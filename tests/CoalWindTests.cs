@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -52,6 +53,11 @@ public class CoalWindTests
 	public void GearsMatchTheWindOverspeedBreaksTheTurbinesAndTheBoatRepairsThem()
 	{
 		Level1();
+		Game.PatientTown();
+		var winds = new HashSet<int>();
+		for (float end = Time.time + 10; Time.time < end; Engine.Step()) winds.Add(GameManager.windStrength);
+		Assert.True(winds.Count > 1);
+		Assert.All(winds, w => Assert.InRange(w, 0, 3));
 		Game.Manager.tc = 1000; // the wind holds while the test sets it
 		GameManager.windStrength = 2;
 		Game.Press("a");

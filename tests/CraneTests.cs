@@ -41,6 +41,7 @@ public class CraneTests
 		Game.Run(1);
 		Assert.True(GameManager.EBio > 0);
 		Game.WaitFor(() => GameManager.EBio >= 1, 10);
+		Assert.Equal(0.5f * GameManager.ECoal + 0.25f * (GameManager.EWind + GameManager.EBio), GameManager.energy, 0.01f);
 		Assert.True(Vector3.Distance(unit.position, plant.endPos.position) < 3.5f);
 		Game.WaitFor(() => unit == null, 12);
 		Assert.InRange(GameManager.EBio, -0.01f, 0.01f);

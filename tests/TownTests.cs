@@ -9,7 +9,14 @@ public class TownTests
 	{
 		Game.Build();
 		Game.StartGame();
-		Game.Press("s");
+		// Without coal, and without wind once it calms, the first citizen protests two seconds
+		// after the shortfall passes his limit.
+		float over = -1;
+		Game.WaitFor(() => {
+			if (over < 0 && GameManager.consumption - GameManager.energy > Game.Find<Citizen>().satisfactionLimit) over = Time.time;
+			return Citizen.NoOfProtest > 0;
+		}, 20);
+		Assert.InRange(Time.time - over, 1.9f, 2.1f);
 		Game.WaitFor(() => Citizen.NoOfProtest == 4, 20);
 		float all = Time.time;
 		Game.WaitFor(() => GameManager.Stage == 5, 8);
