@@ -46,10 +46,8 @@ namespace UnityEngine
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		public Vector2 mainTextureOffset;
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public void SetColor(string name, Color c) { colors[name] = c; }
-		public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : Color.white; }
 		public void SetTexture(string name, Texture t) { textures[name] = t; }
 		public Texture GetTexture(string name) { Texture t; return textures.TryGetValue(name, out t) ? t : null; }
 	}

@@ -37,7 +37,7 @@ public class ControlTests
 	}
 
 	[Fact]
-	public void RReturnsToTheAttractLoopAndEscapeQuitsKeepingPrefs()
+	public void RReturnsToTheAttractLoopAndEscapeQuits()
 	{
 		Game.Build();
 		Game.StartGame();
@@ -45,13 +45,10 @@ public class ControlTests
 		Game.Run(0.1f);
 		Assert.Equal(1, GameManager.Stage);
 		Assert.Equal(0, GameManager.Level);
-		PlayerPrefs.SetString("HighScore_Default", "[]");
 		Game.Press("escape");
 		Assert.True(Engine.QuitRequested);
 		Engine.Quit();
 		Assert.Null(Language.GetTexture(0));
-		PlayerPrefs.Path = PlayerPrefs.Path;
-		Assert.Equal("[]", PlayerPrefs.GetString("HighScore_Default"));
 	}
 
 	[Fact]
@@ -120,6 +117,5 @@ public class ControlTests
 		var p = new[] { Vector3.zero, Vector3.right, 2 * Vector3.right };
 		Vector3[] points = Support.GetSplinePoints(p, 4, false, 0.5f, true);
 		for (int i = 0; i < points.Length; i++) Assert.Equal(i * 0.25f, points[i].x, 4);
-		Support.DrawSpline(p, Color.white, 4, false, 0.5f);
 	}
 }

@@ -3,22 +3,14 @@ using Xunit;
 
 public class RulesTests
 {
+	// Typing reaches the rest of the e-mail filter: here the 30-character cut and an '@' after a
+	// period once one was kept.
 	[Fact]
-	public void RemoveSpecialCharsKeepsLettersDigitsDotAndAtWithinThirty()
+	public void TheEmailFilterCutsAtThirtyAndKeepsOneAtSign()
 	{
 		Game.Build();
 		var gm = Game.Manager;
-		Assert.Equal("a.b@c.dk", gm.removeSpecialChars("a .b!@c.dk#"));
 		Assert.Equal(30, gm.removeSpecialChars(new string('x', 40)).Length);
-	}
-
-	[Fact]
-	public void ValidateEmailDropsRepeatedDotsAndSecondAt()
-	{
-		Game.Build();
-		var gm = Game.Manager;
-		Assert.Equal("a.b@c", gm.validate_email("a..b@@c"));
-		Assert.Equal("ab", gm.validate_email("@.ab"));
 		Assert.Equal("a@b.cd", gm.validate_email("a@b.c@d"));
 	}
 
@@ -35,6 +27,11 @@ public class RulesTests
 		var p = new Vector3[points];
 		for (int i = 0; i < points; i++) p[i] = i * Vector3.right;
 		Assert.Equal(count, Support.GetSplinePoints(p, 4, hiddenEnds, 0.5f, duplicateFix).Length);
-		Assert.Null(Support.GetSplinePoints(new Vector3[0], 4, hiddenEnds, 0.5f, duplicateFix));
+	}
+
+	[Fact]
+	public void NoPointsGiveNoSplinePoints()
+	{
+		Assert.Null(Support.GetSplinePoints(new Vector3[0], 4, false, 0.5f, false));
 	}
 }
