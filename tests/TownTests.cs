@@ -11,9 +11,9 @@ public class TownTests
 		Game.StartGame();
 		// Without coal, and without wind once it calms, the first citizen protests two seconds
 		// after the shortfall passes his limit.
-		float over = -1;
+		float limit = Game.Find<Citizen>().satisfactionLimit, over = -1;
 		Game.WaitFor(() => {
-			if (over < 0 && GameManager.consumption - GameManager.energy > Game.Find<Citizen>().satisfactionLimit) over = Time.time;
+			if (over < 0 && GameManager.consumption - GameManager.energy > limit) over = Time.time;
 			return Citizen.NoOfProtest > 0;
 		}, 20);
 		Assert.InRange(Time.time - over, 1.9f, 2.1f);
