@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -40,7 +41,14 @@ public class CoalWindTests
 	{
 		Level1();
 		Engine.KeyDown("space");
-		Game.WaitFor(() => GameManager.Stage == 5, 18);
+		Game.WaitFor(() => GameManager.CO2 < 0.01f, 18);
+		// The budget runs out on the frame of a 0.3 s score tick, which adds that tick's points only.
+		typeof(GameManager).GetField("tScore", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game.Manager, 0.3f);
+		GameManager.CO2 = 0.0002f;
+		int score = Game.Manager.Score;
+		Engine.Step();
+		Assert.Equal(5, GameManager.Stage);
+		Assert.InRange(Game.Manager.Score, score, score + 25);
 		Engine.KeyUp("space");
 		Assert.Equal("CO2", GameManager.EndReason);
 		Game.Run(0.1f);

@@ -33,11 +33,13 @@ public class TownTests
 	[Fact]
 	public void CitizensGoToWorkByDayAndHomeAtNightWhileTheClockTicks()
 	{
-		GameManager.atHome = true; // as at the program's start: a game over by day leaves it false
 		Game.Build();
 		Game.StartGame();
 		Game.PatientTown();
 		var citizen = Game.Find<Citizen>();
+		Game.WaitFor(() => citizen.transform.position == citizen.arbejde.position, 8);
+		Game.Press("r"); // a new game, begun while the town is at work
+		Game.StartGame();
 		var clock = GameObject.Find("Clock").GetComponent<GUITexture>();
 		var sun = Game.Manager.lights[0];
 		Color day = sun.color;

@@ -135,15 +135,17 @@ public class Citizen : MonoBehaviour
         GetComponent<Renderer>().enabled = false;
         angryOne.GetComponent<Renderer>().enabled = false;
         atHome = true;
+        atWork = false;
         walking = false;
         unSync = UnityEngine.Random.Range(-10, 10);
         if (icon) icon.GetComponent<Renderer>().enabled = false;
         icon.GetComponent<Renderer>().enabled = false;
+        bool wasProtesting = protesting != 0;
         protesting = 0;
         satisfaction = 0;
-        // protesting is already 0 here, so during stage 3 this subtracts one from NoOfProtest.
-        // Outside stage 3 it sets the count to zero.
-        CountProtestors();
+        // During stage 3 only a citizen that was protesting takes one from NoOfProtest. Outside
+        // stage 3 this sets the count to zero.
+        if (wasProtesting || GameManager.Stage != 3) CountProtestors();
     }
 	
     public virtual IEnumerator AngryJump()

@@ -226,6 +226,7 @@ public class GameManager : MonoBehaviour {
 			ResetScene();
 			idleRunning = false;
 			addButton = false;
+			atHome = true;
 			Stage = 0;
 		}
 		if(Stage == 0 && Language.areTexturesLoaded()){
@@ -935,7 +936,7 @@ public class GameManager : MonoBehaviour {
 			}
 			// This runs once ScoreBonus has drained CO2 to 0. addButton then signals that the
 			// player may continue.
-			if(CO2 <= 0){
+			if(Stage == 4 && CO2 <= 0){
 				Score = tempScore + (100-RemainingCO2)*15;
 				addButton = true;
 				
