@@ -97,6 +97,11 @@ public class CoalWindTests
 		Game.WaitFor(() => !mills[0].broken, 6);
 		Assert.True(mills.All(m => !m.broken));
 		Game.WaitFor(() => boat.position == start, 5);
+		Game.Press("s");
+		Game.Run(1);
+		Game.Press("r"); // a trip cut short by leaving the level
+		Game.Run(1);
+		Assert.Equal(start, boat.position);
 		Assert.Equal(0, Engine.ExceptionCount);
 	}
 }

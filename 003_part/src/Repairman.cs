@@ -39,15 +39,18 @@ public class Repairman: MonoBehaviour
 		
         if (GameManager.Stage == 3 && Input.GetKeyDown("s") && !isRepairing)
         {
-            StartCoroutine(SailBoat());
+            StartCoroutine("SailBoat");
             isRepairing = true;
             GetComponent<AudioSource>().Play();
         }
 		
-		// Leaving stage 3 puts the boat back at its start and clears isRepairing. A SailBoat
-		// coroutine that is still running is not stopped here.
+		// Leaving stage 3 stops a running SailBoat, puts the boat back at its start and clears
+		// isRepairing.
 		if(GameManager.Stage != 3){
+			StopCoroutine("SailBoat");
+			repairSound.Stop();
 			transform.position = StartPos;
+			transform.localRotation = Quaternion.identity;
 			isRepairing = false;
 			GetComponent<AudioSource>().Stop();
 		}

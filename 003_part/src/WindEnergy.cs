@@ -118,7 +118,7 @@ public class WindEnergy : MonoBehaviour
 
         if (shakeTarget == 1)
         {
-            if (!this.GetComponent<AudioSource>().isPlaying) swoosh.Play();
+            if (!swoosh.isPlaying) swoosh.Play();
             breakT += Time.deltaTime;
             // Breaks after breakDelay seconds of continuous overspeed; leaving that state resets
             // the timer.
