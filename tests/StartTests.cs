@@ -23,6 +23,8 @@ public class StartTests
 		Assert.False(title.enabled);
 		Game.WaitFor(() => title.enabled, 10);
 		Assert.Equal(1, GameManager.Stage);
+		// Each house switches its idle light every 18 to 22 seconds, so its timer stays under 20.
+		Assert.All(Object.FindObjectsOfType(typeof(HouseLight)).Cast<HouseLight>(), h => Assert.InRange(h.lTime, 0, 20));
 		Assert.Equal(0, Engine.ExceptionCount);
 	}
 

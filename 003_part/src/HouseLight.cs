@@ -26,9 +26,9 @@ public class HouseLight : MonoBehaviour {
         ToleranceThreshold = GameManager.consumption - GameManager.energy;
 
         if (GameManager.Stage == 1) {
-            // Offset is added every frame, so with a negative Offset lTime can fall and the idle
-            // switch comes later or not at all.
-            lTime += Time.deltaTime + Offset;
+            // Offset speeds up or slows down this house's clock by up to a tenth, so the idle
+            // switch comes every 18 to 22 seconds.
+            lTime += Time.deltaTime * (1 + Offset);
             if (lTime > 20) {
                 IdleLight();
                 lTime = 0;
