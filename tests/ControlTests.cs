@@ -61,6 +61,7 @@ public class ControlTests
 		Vector3 target = Game.Find<DEVCam>().targets[0].position;
 		Game.Press("c");
 		Game.WaitFor(() => Vector3.Distance(cam.position, target) < 0.1f, 4.1f);
+		Game.Run(0.5f); // c is taken again once the swing has ended
 		Game.Press("c");
 		Game.Run(2);
 		Assert.True(Vector3.Distance(cam.position, (home + target) * 0.5f) < 0.5f);

@@ -146,6 +146,7 @@ public class Crane : MonoBehaviour {
 	}
 	
 	public virtual void Grab(Transform _load) {		
+		if(load) return;
 		// Spawn is called before the load is reparented, using its pickup position.
 		powerplant.Spawn (_load.position);
 		

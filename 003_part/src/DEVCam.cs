@@ -12,6 +12,7 @@ public class DEVCam : MonoBehaviour {
 	private Quaternion[] targetRot;
 	
 	private bool home = true;
+	private bool swapping;
 	
 	public virtual void Start () {
 		// Slot 0 keeps the starting camera pose; target poses follow from slot 1.
@@ -31,13 +32,14 @@ public class DEVCam : MonoBehaviour {
 	}
 
 	public virtual void Update () {
-		if(Input.GetKeyDown("c")) {
+		if(Input.GetKeyDown("c") && !swapping) {
 			StartCoroutine(swap());
 		}
 	}
 	
 	public virtual IEnumerator swap () {
 		float t = 0;
+		swapping = true;
 		while(t < 1) {
 			// Cosine ease from 0 to 1 over t 0..1; tr is computed but not used.
 			float tp = Mathf.Cos(t*Mathf.PI + Mathf.PI) * 0.5f + 0.5f;
@@ -50,10 +52,11 @@ public class DEVCam : MonoBehaviour {
 				cam.position = Vector3.Lerp(targetPos[1], targetPos[0], tp);
 				cam.rotation = Quaternion.Lerp(targetRot[1], targetRot[0], tp);	
 			}
-			// One swap takes about 4 seconds; pressing c again mid-swap starts a second coroutine.
+			// One swap takes about 4 seconds; c is ignored until it ends.
 			t += Time.deltaTime * 0.25f;
 			yield return null;
 		}
 		home = !home;
+		swapping = false;
 	}
 }

@@ -90,8 +90,8 @@ public class Dongman : MonoBehaviour
 
     public virtual IEnumerator AngryJump()
     {
-        new WaitForSeconds(2);
         Angryjumping = true;
+        yield return new WaitForSeconds(2);
         // The jump ends as soon as a new walk begins, and that clears Angryjumping.
         while (!walking)
         {

@@ -19,6 +19,7 @@ public class RandomLights : MonoBehaviour {
 
 	public void Start () { //offset to counter synchronisation
 		float Nulseto = Random.Range(-1.0f, 1.0f);
+		isON = true;
 		StartCoroutine(IdleLight());
 	}
 	

@@ -24,7 +24,8 @@ public class WindSound : MonoBehaviour {
         // On a change the old target becomes the start and the new one is 0.25 per strength step,
         // e.g. strength 3 gives 0.75.
         if (currentS != s) {
-            StartCoroutine(initTime());
+            StopCoroutine("initTime");
+            StartCoroutine("initTime");
             tmpV = v;
             v = 0.25f * s;
         }
@@ -36,7 +37,7 @@ public class WindSound : MonoBehaviour {
     }
 
 	public IEnumerator initTime () { //initiating a time ctex so the wind sound lerps to first value when starting scene
-		// Restarting t here also restarts any slide already in progress from the new start.
+		// Update stops the previous slide first, so only this one moves t.
 		t = 0;
 		while (t < 1f) {
 			t += Time.deltaTime;
