@@ -141,9 +141,9 @@ public class Support : MonoBehaviour {
 	public static void DrawAnimationCurve(AnimationCurve _curve, float _tStart, float _tEnd, float _step, Color _c) {
 		print ("animcurve"+Time.time);
 		float timeLength = _tEnd-_tStart;
-		if(timeLength < _tStart)
+		if(timeLength < 0)
 			return;
-		for (float t = _tStart; t < timeLength; t += _step)
+		for (float t = _tStart; t < _tEnd; t += _step)
 		{
 			float eval0 = _curve.Evaluate(t);
 			float eval1 = _curve.Evaluate(t + _step);
