@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// Crane 전용 기능 분리
-
 [System.Serializable]
 public class CraneTrigger : MonoBehaviour {
 	public Crane script;

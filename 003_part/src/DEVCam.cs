@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-// 카메라 고정 위치로 이동 기능
-// 개발 and 시연용 스크립트
+// Swings the camera to a fixed pose and back; for development and demos.
 
 [System.Serializable]
 public class DEVCam : MonoBehaviour {

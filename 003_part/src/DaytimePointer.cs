@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// 시간 표시 스크립트
+// Turns the time-of-day pointer.
 
 [System.Serializable]
 public class DaytimePointer : MonoBehaviour {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// 동 캐릭터 텍스트 컨트롤 스크립트
+// Shows the Dong character's text images.
 
 [System.Serializable]
 public class DongCharacter : MonoBehaviour {
@@ -19,7 +19,7 @@ public class DongCharacter : MonoBehaviour {
 		// The image is hidden every frame first, so only the branches below can make it visible.
 		GetComponent<Image>().enabled = false;
 		// The intro shows for textCounter 1..11 once the zoom is done; 10 and 11 keep the last
-		// sprite, and line 338 hides it again at 11.
+		// sprite, and the check below hides it again at 11.
 		if(GameManager.Stage == 2 && p >= 1 && p <= 11 && !(cameraZoom == false)) {
 			ShowDongIntro();
 		} else {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Bio-Energy Plant 애니메이션
+// Fire animation that follows the coal output.
 
 [System.Serializable]
 public class Fire : MonoBehaviour {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-// 벽난로 애니메이션 스크립트.
+// Fire animation for the plants.
 
 [System.Serializable]
 public class FireAnimator : MonoBehaviour {

@@ -110,7 +110,7 @@ public class GameManager : MonoBehaviour {
 	public static float gameTime = 0;
 	public float gameDuration = 60;
 	
-	//Count snowy protest
+	//Count protests
 	int Protests = 0;
 	bool countingDeath = false;
 	
