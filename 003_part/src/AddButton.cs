@@ -10,12 +10,8 @@ public class AddButton
     }
     public virtual void Update()
     {
-		var  enable = true;
 		// The GUITexture mirrors GameManager.addButton every frame.
-		if(GameManager.addButton == enable)
-			this.GetComponent<GUITexture>().enabled = true;
-		else
-			this.GetComponent<GUITexture>().enabled = false;
+		this.GetComponent<GUITexture>().enabled = GameManager.addButton;
     }
 
     public virtual void Main()

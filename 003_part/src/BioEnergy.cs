@@ -128,10 +128,6 @@ public class BioEnergy
     
     public virtual  IEnumerator DelayedSpawn(UnityEngine.Vector3 _p)
     {
-		UnityEngine.Transform t ;
-		
-		var  one = true;
-		
 		// A refill arrives 32.5 s after the spawn request, with 1.5 s of truck sound before the
 		// truck appears.
 		yield return new WaitForSeconds(32.5f);
@@ -143,7 +139,7 @@ public class BioEnergy
 		yield return new WaitForSeconds(1.5f);
 		
 		// Waits while another delivery holds the truck, so only one coroutine drives it at a time.
-		while(this.truckActive == one)
+		while(this.truckActive)
 			yield return null;
 		this.truckActive = true;
 		this.PlaceTruck(_p);
@@ -164,9 +160,7 @@ public class BioEnergy
 		}
 		this.truckBioMass.gameObject.active = false;
 
-		t = null;
-		
-		t = (UnityEngine.Transform)UnityEngine.Object.Instantiate(this.biomassPrefab, _p, this.transform.rotation);
+		UnityEngine.Object.Instantiate(this.biomassPrefab, _p, this.transform.rotation);
 		
 		this.GetComponent<AudioSource>().clip = this.truckSound2;
 		this.GetComponent<AudioSource>().Play();	
@@ -174,7 +168,7 @@ public class BioEnergy
 		this.truck.GetComponent<Animation>().Play("Take 001");
 		// Plays the same clip backwards from its end to drive the truck away, then restores
 		// forward speed for the next delivery.
-		this.truck.GetComponent<Animation>()["Take 001"].time = (float)this.truck.GetComponent<Animation>().clip.length;
+		this.truck.GetComponent<Animation>()["Take 001"].time = this.truck.GetComponent<Animation>().clip.length;
 		this.truck.GetComponent<Animation>()["Take 001"].speed = - 1.0f;
 		while(this.truck.GetComponent<Animation>()["Take 001"].time > 0)
 			yield return null;
@@ -193,8 +187,8 @@ public class BioEnergy
     {
 		if(this.burnPct < this.eLimitStart)
 			this.energy = this.burnPct/this.eLimitStart;
-		else if(this.burnPct > (float)1 - this.eLimitEnd)
-			this.energy = ((float)1.0f - this.burnPct)/this.eLimitEnd;
+		else if(this.burnPct > 1 - this.eLimitEnd)
+			this.energy = (1.0f - this.burnPct)/this.eLimitEnd;
 		else
 			this.energy = 1.0f;
 		GameManager.EBio = this.energy;
@@ -220,9 +214,6 @@ public class BioEnergy
     
     public virtual  IEnumerator ResetAll ()
     {
-		int    i ;
-		UnityEngine.Transform t ;
-		
 		// Stops pending deliveries and the burn first, then waits a frame before clearing state
 		// and recreating biomass.
 		this.StopCoroutine("DelayedSpawn");
@@ -235,29 +226,20 @@ public class BioEnergy
 		GameManager.EBio = 0;
 		this.unitQueue = new UnityScript.Lang.Array();
 		this.fire.SetIntensity(0);
-		var  biomasses = (UnityEngine.GameObject[])UnityEngine.GameObject.FindGameObjectsWithTag("BioMass");
+		var  biomasses = UnityEngine.GameObject.FindGameObjectsWithTag("BioMass");
+		foreach (UnityEngine.GameObject biomass in biomasses)
 		{
-			var  tempArray1 = biomasses;
-			int    l2 = 0;
-			for(;l2 < tempArray1.Length;l2++)
-			{
-				UnityEngine.GameObject biomass = (UnityEngine.GameObject)tempArray1[l2];
-				// Tagged objects are children of the biomass instance, so the parent is destroyed.
-				UnityEngine.Object.Destroy(biomass.transform.parent.gameObject);
-			}
+			// Tagged objects are children of the biomass instance, so the parent is destroyed.
+			UnityEngine.Object.Destroy(biomass.transform.parent.gameObject);
 		}
 		
-		for(i=0; i < this.spawnPoints.Length; i++)
-		{
-
-			t = null;
-			t = (UnityEngine.Transform)UnityEngine.Object.Instantiate(this.biomassPrefab, this.spawnPoints[i], this.transform.rotation);
-		}
+		for(int i = 0; i < this.spawnPoints.Length; i++)
+			UnityEngine.Object.Instantiate(this.biomassPrefab, this.spawnPoints[i], this.transform.rotation);
 		
 		// Parks the truck far off-screen until the next delivery places it.
 		this.truck.position = new UnityEngine.Vector3(1000, 10000, 1000);
 		this.truck.GetComponent<Animation>()["Take 001"].speed = 1.0f;
-		this.truck.GetComponent<Animation>()["Take 001"].time = (float)0;
+		this.truck.GetComponent<Animation>()["Take 001"].time = 0;
 		
 		yield return null;
 		

@@ -68,10 +68,6 @@ public class Citizen : MonoBehaviour
             angryOne.position = transform.position;
             angryOne.rotation = transform.rotation;
 			
-			Vector3 pos0 = transform.position; pos0.y = 0;
-			Vector3 pos1 = target; pos1.y = 0;
-			
-			float distance = Vector3.Distance(pos0, pos1);
 			// A positive dot product means the target is now behind the walker. This catches the
 			// step that overshoots the target, which a distance test could miss at high walkSpeed.
 			float dot = Vector3.Dot((transform.position - target).normalized, transform.TransformDirection(Vector3.forward));
@@ -114,15 +110,12 @@ public class Citizen : MonoBehaviour
 
 	public virtual void Activity()
 	{
-        bool anim = true;
-        float demand = GameManager.consumption;
-
-        if (atHome == anim && !walking)
+        if (atHome && !walking)
         {
             ActivityHome.SetActiveRecursively(true);
             new WaitForSeconds(1);
         }
-        if (atWork == anim && !walking)
+        if (atWork && !walking)
         {
             ActivityWork.SetActiveRecursively(true);
             new WaitForSeconds(1);
@@ -183,11 +176,8 @@ public class Citizen : MonoBehaviour
 
     public virtual IEnumerator WalkAnim()
     {
-        bool anim = true;
-        float walkTime = 0.1f;
-
         // The bob runs only while walking, so this coroutine ends by itself when the walk ends.
-        while (walking == anim)
+        while (walking)
         {
             float Offset = Mathf.Sin(Time.time * 10 + unSync);
 
@@ -201,8 +191,6 @@ public class Citizen : MonoBehaviour
 
     public virtual void GoHome()
     {
-        bool anim = true;
-
         // A protesting citizen ignores the order to go home. Satisfy clears protesting before it
         // calls this.
         if (atHome || protesting == 1) return;   
@@ -224,15 +212,13 @@ public class Citizen : MonoBehaviour
         atWork = false;
 
         
-        if (walking == anim && lastFrame == 0) StartCoroutine(WalkAnim());
+        if (walking && lastFrame == 0) StartCoroutine(WalkAnim());
 
         
 	}
 
 	public virtual void GoProtest()
 	{
-        bool anim = true;
-
         // A second call while already protesting only hides the normal model. The march is not
         // started again.
         if(protesting == 1)
@@ -256,7 +242,7 @@ public class Citizen : MonoBehaviour
             angryOne.GetComponent<Renderer>().enabled = true;
             GetComponent<Renderer>().enabled = false;
             
-            if (walking == anim && lastFrame == 0) StartCoroutine(WalkAnim());
+            if (walking && lastFrame == 0) StartCoroutine(WalkAnim());
         }
 	}
     public virtual void CountProtestors()
@@ -270,7 +256,6 @@ public class Citizen : MonoBehaviour
 	
 	public virtual void GoToWork()
 	{
-        bool anim = true;
         if (atWork || protesting == 1) return;
 		icon.GetComponent<Renderer>().enabled = false;
 		target = arbejde.position;
@@ -287,7 +272,7 @@ public class Citizen : MonoBehaviour
         atHome = false;
         atWork = true;
 
-        if (walking == anim && lastFrame == 0) StartCoroutine(WalkAnim());
+        if (walking && lastFrame == 0) StartCoroutine(WalkAnim());
 
 	}
 	
@@ -314,7 +299,7 @@ public class Citizen : MonoBehaviour
             	// Recovery takes about 1 second of continuous sufficiency before the citizen gives
             	// up and goes home.
             	if(eFactor > -satisfactionLimit)
-					satisfaction += Time.deltaTime * 1.0f;
+					satisfaction += Time.deltaTime;
 				else satisfaction = 0;
 			
 				if(satisfaction >= 1){

@@ -72,8 +72,7 @@ public class CoalEnergy : MonoBehaviour
             // Piles are spread evenly along the belt: with 5 piles they sit at 0, 0.2, 0.4, 0.6
             // and 0.8, and grow larger toward the target.
             float frac = i / (pileCount * 1.0f);
-            Transform pile = null;
-            pile = (Transform)Instantiate(coalPrefab,
+            Transform pile = (Transform)Instantiate(coalPrefab,
                 Vector3.Lerp(transform.position, target.position, frac),
                 transform.rotation);
             pile.localScale = Vector3.one * (frac * 0.9f + 0.1f);
@@ -98,8 +97,7 @@ public class CoalEnergy : MonoBehaviour
             // the start. It drops a physics chunk at the far end.
             if (Mathf.Abs(lastPos[i] - repeatedPos) > 0.9f)
             {
-                Transform p = null;
-                p = (Transform)Instantiate(coalPhysicsPrefab,
+                Instantiate(coalPhysicsPrefab,
                     target.position,
                     transform.rotation);
             }
@@ -108,9 +106,6 @@ public class CoalEnergy : MonoBehaviour
             lastPos[i] = repeatedPos;
         }
 
-        float percentage = t * (piles.Length - 1.0f);
-        percentage = Mathf.Cos(percentage * Mathf.PI * 2);
-        percentage = (percentage + 1) * 0.5f;
         float randomSpeed = UnityEngine.Random.Range(0.05f, 0.15f);
         Vector3 right = transform.TransformDirection(Vector3.right);
 

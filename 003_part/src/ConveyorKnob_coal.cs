@@ -9,9 +9,8 @@ public class ConveyorKnob_coal : MonoBehaviour
 
     void Update()
     {
-        bool anim = true;
         // Turns only while the coal key is held. This does not check the stage, unlike the belt.
-        if (CoalEnergy.turnKnob == anim)
+        if (CoalEnergy.turnKnob)
             transform.Rotate(Vector3.right * Time.deltaTime * knobSpeed);
     }
 

@@ -196,9 +196,7 @@ public class Crane : MonoBehaviour {
 	
 	public virtual bool ValidatePickup() {
 		RaycastHit hit;
-		bool b = Physics.Raycast(claw.position, -Vector3.up, out hit, 10, bitMask);
-		
-		return b;
+		return Physics.Raycast(claw.position, -Vector3.up, out hit, 10, bitMask);
 	}
 	
 	/// <summary>

@@ -40,9 +40,8 @@ public class DEVCam : MonoBehaviour {
 		float t = 0;
 		swapping = true;
 		while(t < 1) {
-			// Cosine ease from 0 to 1 over t 0..1; tr is computed but not used.
+			// Cosine ease from 0 to 1 over t 0..1.
 			float tp = Mathf.Cos(t*Mathf.PI + Mathf.PI) * 0.5f + 0.5f;
-			float tr = Mathf.Cos(t*Mathf.PI*0.5f + Mathf.PI) + 1;
 			
 			if(home) {
 				cam.position = Vector3.Lerp(targetPos[0], targetPos[1], tp);

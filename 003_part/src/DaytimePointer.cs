@@ -8,8 +8,7 @@ public class DaytimePointer : MonoBehaviour {
 	private Vector2 center;
 	
 	public virtual void Start () {
-		Rect r = GetComponent<GUITexture>().pixelInset;
-		// Fixed pivot in GUI pixels; the pixelInset read above does not feed into it.
+		// Fixed pivot in GUI pixels.
 		center = new Vector2(68, 68);
 		
 	}

@@ -20,7 +20,7 @@ public class DongCharacter : MonoBehaviour {
 		GetComponent<Image>().enabled = false;
 		// The intro shows for textCounter 1..11 once the zoom is done; 10 and 11 keep the last
 		// sprite, and the check below hides it again at 11.
-		if(GameManager.Stage == 2 && p >= 1 && p <= 11 && !(cameraZoom == false)) {
+		if(GameManager.Stage == 2 && p >= 1 && p <= 11 && cameraZoom) {
 			ShowDongIntro();
 		} else {
 			HideDong();

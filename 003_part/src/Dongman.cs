@@ -43,13 +43,12 @@ public class Dongman : MonoBehaviour
 
     void Update()
     {
-        bool anim = true;
         // dFactor is negative when there is an oversupply. The gap between -0.5 and -0.4 keeps the
         // figure from flipping back and forth at the threshold.
         dFactor = GameManager.consumption - GameManager.energy;
-        if (atHome == anim && dFactor < -0.5f) GoAngry();
+        if (atHome && dFactor < -0.5f) GoAngry();
         // Checking !atHome stops GoDong from firing on the same frame that GoAngry has just run.
-        if (atRally == anim && !atHome && dFactor > -0.4f) GoDong();
+        if (atRally && !atHome && dFactor > -0.4f) GoDong();
 
         if (walking)
         {
@@ -108,7 +107,6 @@ public class Dongman : MonoBehaviour
 
     public virtual void GoDong()
     {
-        bool anim = true;
         icon.GetComponent<Renderer>().enabled = false;
         target = hjem.position;
         dir = (hjem.position - transform.position).normalized;
@@ -125,13 +123,12 @@ public class Dongman : MonoBehaviour
         atRally = false;
 
 
-        if (walking == anim && lastFrame == 0) StartCoroutine(WalkAnim());
+        if (walking && lastFrame == 0) StartCoroutine(WalkAnim());
 
     }
 
     public virtual void GoAngry()
     {
-        bool anim = true;
         icon.GetComponent<Renderer>().enabled = false;
         target = rallyPoint.position;
         dir = (rallyPoint.position - transform.position).normalized;
@@ -146,16 +143,13 @@ public class Dongman : MonoBehaviour
         atRally = true;
 
 
-        if (walking == anim && lastFrame == 0) StartCoroutine(WalkAnim());
+        if (walking && lastFrame == 0) StartCoroutine(WalkAnim());
     }
 
 
     public virtual IEnumerator WalkAnim()
     {
-        bool anim = true;
-        float walkTime = 0.1f;
-
-        while (walking == anim)
+        while (walking)
         {
             float Offset = Mathf.Sin(Time.time / 0.1f);
 

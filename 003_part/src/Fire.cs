@@ -17,7 +17,7 @@ public class Fire : MonoBehaviour {
 		CoalBurn = GameManager.ECoal;
 		
 		// Texture swaps every 0.4 seconds; leftover time past 0.4 is dropped when count resets.
-		count += 1*Time.deltaTime;
+		count += Time.deltaTime;
 	
 		if(count >= 0.4f) {
 			Burn();

@@ -18,7 +18,6 @@ public class HighscoreLayout : MonoBehaviour {
 		int pos_x = -116;				// The x-position of the place
 		int name_x = -66;				// The x-position of the name
 		int score_x = 62;				// The x-position of the score
-		int email_x = 400;
 		
 		texts = new ArrayList();		// Create the collection
 		

@@ -32,10 +32,8 @@ public class Repairman: MonoBehaviour
 
     void Update()
     {
-        bool repairing = true;
         // Only the first turbine is checked, and all three are repaired together.
-        if (vindmoelle1.broken == repairing) needRepair = true;
-        else needRepair = false;
+        needRepair = vindmoelle1.broken;
 		
         if (GameManager.Stage == 3 && Input.GetKeyDown("s") && !isRepairing)
         {
@@ -61,7 +59,6 @@ public class Repairman: MonoBehaviour
     public virtual IEnumerator SailBoat()
     {
 
-        bool repair = true;
         isSailing = true;
         target = RepairTarg.position;
 
@@ -84,7 +81,7 @@ public class Repairman: MonoBehaviour
 
         // needRepair is read after the sail, so a turbine that breaks on the way still gets
         // repaired.
-        if (needRepair == repair)
+        if (needRepair)
         {
             repairSound.Play();
             yield return new WaitForSeconds(5);
@@ -93,7 +90,7 @@ public class Repairman: MonoBehaviour
             vindmoelle2.broken = false;
             vindmoelle3.broken = false;
         }
-        else if (needRepair == false)
+        else
         {
             yield return new WaitForSeconds(1);
         }
@@ -123,8 +120,7 @@ public class Repairman: MonoBehaviour
     }
     public virtual void RepairMills()
     {
-        bool repair = true;
-        if (needRepair == repair)
+        if (needRepair)
         {
             vindmoelle1.broken = false;
             vindmoelle2.broken = false;

@@ -12,12 +12,9 @@ public class bd : MonoBehaviour {
 	}
 
 	public void Update () {
-		bool broken2;	
-		broken2 = true;
-
 		// t must be set to 1 to start blinking; repairIcon sets it back to 1, so the icon keeps
 		// blinking while the windmill stays broken.
-		if(t == 1 && vindmoelle.broken == broken2)
+		if(t == 1 && vindmoelle.broken)
 		{
 			StartCoroutine(this.repairIcon());
 			// Cleared at once so Update does not start a second coroutine during the blink.

@@ -8,10 +8,9 @@ public class conveyor_coal : MonoBehaviour
 
     void Update()
     {
-        bool anim = true;
         // The coal belt scrolls only while space is held in stage 3. It reads Time.time, so it
         // jumps ahead to the current time when it resumes.
-        if (GameManager.Stage == 3 && CoalEnergy.turnKnob == anim)
+        if (GameManager.Stage == 3 && CoalEnergy.turnKnob)
         {
             float offset = Time.time * scrollSpeed;
             GetComponent<Renderer>().material.mainTextureOffset = new Vector2(0, offset);
