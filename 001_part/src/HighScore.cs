@@ -17,7 +17,7 @@ public class HighScore : MonoBehaviour {
 			if (s_Instance == null) {
 				s_Instance = FindObjectOfType(typeof(HighScore)) as HighScore;
 				if (s_Instance == null)
-					Debug.Log ("Could not locate an HighScore object. You have to have exactly one SkillManager in the scene.");
+					Debug.Log ("Could not locate an HighScore object. You have to have exactly one HighScore in the scene.");
 			}
 			return s_Instance;
 		}
@@ -66,7 +66,7 @@ public class HighScore : MonoBehaviour {
 			string scorestr = PlayerPrefs.GetString(scrnames[activeHighScoreIndex]);
 			Debug.Log(scorestr);
 			// The JSON must decode to a list of [name, score] lists, or the cast fails.
-			scores = (ArrayList)MiniJSON.JsonDecode(PlayerPrefs.GetString(scrnames[activeHighScoreIndex]));     
+			scores = (ArrayList)MiniJSON.JsonDecode(scorestr);     
 			if(scores.Count>0) {
 				minscore = ((ArrayList)scores[scores.Count-1])[1].ToString();
 			} else {

@@ -97,8 +97,8 @@ public class Support : MonoBehaviour {
 				// With _duplicateFix, t runs from 0 to (steps-1)/steps, so a segment's end is not
 				// repeated as the next segment's start. Three points with steps 4 give 8 points
 				// instead of 10.
-				int ss = _duplicateFix ? 1 : 0;
-				for(int i=ss;i<=_steps;i++) {
+				int firstStep = _duplicateFix ? 1 : 0;
+				for(int i=firstStep;i<=_steps;i++) {
 					Vector3 p = GetCardinalSplinePoint(_p[mainLoopIndex-1],_p[mainLoopIndex],_p[mainLoopIndex+1],_p[mainLoopIndex+2],_steps,_duplicateFix ? i-1 : i,_tension);
 					pArray.Add(p);
 				}
@@ -117,8 +117,8 @@ public class Support : MonoBehaviour {
 				} else {
 					p1=_p[mainLoopIndex+2];
 				}
-				int ss = _duplicateFix ? 1 : 0;
-				for(int i=ss;i<=_steps;i++) {
+				int firstStep = _duplicateFix ? 1 : 0;
+				for(int i=firstStep;i<=_steps;i++) {
 					Vector3 p = GetCardinalSplinePoint(p0,_p[mainLoopIndex],_p[mainLoopIndex+1],p1,_steps,_duplicateFix ? i-1 : i,_tension);
 					pArray.Add(p);
 				}

@@ -4,53 +4,46 @@ using UnityEngine;
 public class ElectricGrid : MonoBehaviour {
 	public string netType;
 	private float Speed;
-	private float tmpSpeed = 0.1f;
 	
 	/// <summary>
 	/// Static so the city and section lines can read the plant and mill values; those lines lag by
 	/// a frame if updated first.
 	/// </summary>
-	private static float mS;
-	private static float pS;
+	private static float millSpeed;
+	private static float plantSpeed;
 	
 	private float scrollSpeed;
 	private float offset;
 
 	public virtual void Update () {
 		if(GameManager.Stage == 3) {
-			if(tmpSpeed != Speed) {
-				tmpSpeed = tmpSpeed;
-			} else if(tmpSpeed - Speed <= 0.01f){
-				tmpSpeed = Speed;
-			}
-			
 			// Output is doubled and rounded to a whole scroll speed, e.g. ECoal 0.7 and EBio 0.4
 			// give 1 + 1 = 2.
 			if(netType == "plant") {
 				float waveCoal = Mathf.Round(GameManager.ECoal * 2);
 				float waveBio = Mathf.Round(GameManager.EBio * 2);
 				
-				pS = waveBio + waveCoal;
+				plantSpeed = waveBio + waveCoal;
 				
-				Speed = pS;
+				Speed = plantSpeed;
 			}
 			
 			if(netType == "mill") {
-				mS = Mathf.Round(GameManager.EWind * 2 + 0.1f);
+				millSpeed = Mathf.Round(GameManager.EWind * 2 + 0.1f);
 		
-				Speed = mS;
+				Speed = millSpeed;
 			}
 			
 			if(netType == "city") {
-				Speed = pS + (mS / 2);
+				Speed = plantSpeed + (millSpeed / 2);
 			}
 			
 			if(netType == "section") {
-				Speed = Mathf.Max(mS, pS);
+				Speed = Mathf.Max(millSpeed, plantSpeed);
 			}
 			
 			// Eases the scroll speed toward the target instead of jumping.
-			scrollSpeed = Mathf.Lerp(scrollSpeed, Speed, Time.deltaTime*1);
+			scrollSpeed = Mathf.Lerp(scrollSpeed, Speed, Time.deltaTime);
 			
 			offset += scrollSpeed * Time.deltaTime;
 		} else {

@@ -18,7 +18,7 @@ public class RandomLights : MonoBehaviour {
 	// Use this for initialization
 
 	public void Start () { //offset to counter synchronisation
-		float Nulseto = Random.Range(-1.0f, 1.0f);
+		float offset = Random.Range(-1.0f, 1.0f);
 		isON = true;
 		StartCoroutine(IdleLight());
 	}

@@ -18,9 +18,9 @@ public class WindEnergy : MonoBehaviour
 
     public AudioSource swoosh;
 
-    private new Color stripesColor = new Color(0.5f, 0.5f, 0.5f, 0f);
+    private Color stripesColor = new Color(0.5f, 0.5f, 0.5f, 0f);
 
-    private new Color tCol = new Color(0.5f, 0.5f, 0.5f, 0f);
+    private Color tCol = new Color(0.5f, 0.5f, 0.5f, 0f);
 
     private int diff;
 
@@ -54,7 +54,7 @@ public class WindEnergy : MonoBehaviour
 
     private float energy;
 
-    private float s=10f;
+    private float energyBlendSpeed = 10f;
 
     public virtual void Start()
     {
@@ -124,8 +124,8 @@ public class WindEnergy : MonoBehaviour
             // the timer.
             if ( breakT >= breakDelay)
             {
-                bd kanjo = (bd)Object.FindObjectOfType(typeof(bd));
-                StartCoroutine(kanjo.repairIcon());
+                bd brokenIcon = (bd)Object.FindObjectOfType(typeof(bd));
+                StartCoroutine(brokenIcon.repairIcon());
                 this.GetComponent<AudioSource>().Play();
                 broken = true;
                 breakT = 0;
@@ -146,14 +146,14 @@ public class WindEnergy : MonoBehaviour
     {
         if (gear == 0 || GameManager.windStrength == 0)
         {
-            energy = Mathf.Lerp( energy, 0f, Time.deltaTime * s);
+            energy = Mathf.Lerp( energy, 0f, Time.deltaTime * energyBlendSpeed);
         }
         else
         {
             // Output peaks at 1 on a match, is 0.5 one step off and 0 two steps off; further off
             // it goes negative.
             var basic = (2 - Mathf.Abs(diff)) * 0.5f;
-            energy = Mathf.Lerp(energy, basic, Time.deltaTime * s);
+            energy = Mathf.Lerp(energy, basic, Time.deltaTime * energyBlendSpeed);
         }
         GameManager.EWind = energy;
     }
