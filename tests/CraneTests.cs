@@ -19,15 +19,8 @@ public class CraneTests
 
 	static GameObject[] BioMass() { return GameObject.FindGameObjectsWithTag("BioMass"); }
 
-	static void Hold(string key, System.Func<bool> until, float seconds)
-	{
-		Engine.KeyDown(key);
-		Game.WaitFor(until, seconds);
-		Engine.KeyUp(key);
-	}
-
-	static void PickUp() { Hold("down", () => claw.childCount == 1, 4); }
-	static void DropIn() { Hold("up", () => claw.childCount == 0, 4); }
+	static void PickUp() { Game.Hold("down", () => claw.childCount == 1, 4); }
+	static void DropIn() { Game.Hold("up", () => claw.childCount == 0, 4); }
 
 	[Fact]
 	public void PickupAndDropFeedTheBioPlant()

@@ -40,6 +40,14 @@ static class Game
 		}
 	}
 
+	/// <summary>Holds the key down until the condition holds, then lets it go.</summary>
+	public static void Hold(string key, Func<bool> until, float seconds)
+	{
+		Engine.KeyDown(key);
+		WaitFor(until, seconds);
+		Engine.KeyUp(key);
+	}
+
 	public static readonly string[] IntroKeys = { "space", "space", "space", "space", "w", "s", "space", "right", "space" };
 
 	/// <summary>From the attract loop into a level: space, then each intro key once the camera is there.</summary>

@@ -12,9 +12,7 @@ public class HighscoreEntryTests
 	static void GameOver()
 	{
 		Game.StartGame();
-		Engine.KeyDown("space");
-		Game.WaitFor(() => GameManager.Stage == 5, 18);
-		Engine.KeyUp("space");
+		Game.Hold("space", () => GameManager.Stage == 5, 18);
 		Game.Press("space");
 		Game.Run(0.6f);
 	}
